@@ -80,6 +80,25 @@ public class GameTests {
 	}
 
 	[Fact]
+	public void TwoBugsInTheFirstHalfPauseBugs_ClearingTheLastMotivates(){
+		Play("keys 1");
+		int seen = 0;
+		for(int i = 0; i < 1000 && seen < 2; i++){
+			int before = Shown(game.bug_icons);
+			Type(1, 4);
+			seen += Shown(game.bug_icons) - before > 0 ? 1 : 0;
+		}
+		Assert.Equal(2, seen);
+		Assert.True(game.progress_rt.position.x <= 150);
+		for(int i = 0; i < 1000 && Shown(game.bug_icons) > 0; i++){
+			int before = Shown(game.bug_icons);
+			Type(1, 4);
+			Assert.True(Shown(game.bug_icons) <= before);
+		}
+		Assert.Equal(5, game.motivation);
+	}
+
+	[Fact]
 	public void ClockDrainsMotivationAndRunningOutFails_ThenTheSceneReloads(){
 		Play("keys 1", "wait 8");
 		Assert.Equal(1, Shown(game.motivation_icons));
