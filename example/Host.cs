@@ -124,7 +124,7 @@ public static class Host {
 		GameObject prefabs = Make("prefabs", active: false);
 
 		g.phone_rest = Make("phone_rest", null, -10, 0);
-		g.phone_up = Make("phone_up", null, 0, 10);
+		g.phone_up = Make("phone_up");
 		g.phone_up.transform.position = new Vector3(0, 10, -20);
 		g.phone_up.transform.rotation = Quaternion.Euler(-60, 0, 0);
 		g.phone_up.transform.localScale = new Vector3(2, 2, 2);

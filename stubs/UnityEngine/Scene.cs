@@ -102,7 +102,8 @@ namespace UnityEngine {
 		internal void Remove(){
 			transform.Link(null);
 			Engine.objects.Remove(this);
-			foreach(Transform child in transform.children){
+			// A copy of the list, as each child unlinks itself from it.
+			foreach(Transform child in transform.children.ToList()){
 				child.gameObject.Remove();
 			}
 		}
