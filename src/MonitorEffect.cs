@@ -90,6 +90,10 @@ public class MonitorEffect : MonoBehaviour {
 			sets[0].gameObject.SetActive(false);
 			sets[1].gameObject.SetActive(false);
 			sets[current_set].gameObject.SetActive(true);
+			// The new set starts again on its first page, where its strokes count from.
+			for(uint i = 0; i < page_durations[current_set].Length; i++){
+				sets[current_set].transform.Find("pic_" + i).gameObject.SetActive(i == current_page);
+			}
 		}
 	}
 }

@@ -229,6 +229,16 @@ public class GameTests {
 		}
 		Assert.False(sets[1].activeSelf);
 		Assert.True(sets[0].activeSelf);
+		// Set 0 is left on a later page; when it comes back it shows its first page, where strokes count from.
+		while(sets[0].activeSelf){
+			Type(1);
+		}
+		Assert.False(sets[0].transform.Find("pic_0").gameObject.activeSelf);
+		while(!sets[0].activeSelf){
+			Type(1);
+		}
+		Assert.True(sets[0].transform.Find("pic_0").gameObject.activeSelf);
+		Assert.Equal(1, Shown(Enumerable.Range(0, 5).Select(i => sets[0].transform.Find("pic_" + i).gameObject).ToArray()));
 	}
 
 	[Fact]
