@@ -660,17 +660,17 @@ public class GameManager : MonoBehaviour {
 		
 		// Normalized time 0..1, eased below with 6t^5 - 15t^4 + 10t^3; t = 0.5 stays 0.5 and both
 		// ends start and stop with zero speed.
-		float zeroish_point_e = (transition_timer / transition_duration);
+		float t = (transition_timer / transition_duration);
 
 
 		//quintic (smootherstep) interpolation
-		zeroish_point_e = zeroish_point_e * zeroish_point_e * zeroish_point_e * (zeroish_point_e * (6.0f * zeroish_point_e - 15.0f) + 10.0f);
+		t = t * t * t * (t * (6.0f * t - 15.0f) + 10.0f);
 		
-		transition_target.transform.position = Vector3.Lerp (transition_from.position, transition_to.position,	zeroish_point_e);		
-		transition_target.transform.rotation = Quaternion.Slerp(transition_from.rotation, Quaternion.Euler(transition_to.eulerAngles.x,transition_to.eulerAngles.y,transition_to.eulerAngles.z), zeroish_point_e);
+		transition_target.transform.position = Vector3.Lerp (transition_from.position, transition_to.position,	t);		
+		transition_target.transform.rotation = Quaternion.Slerp(transition_from.rotation, Quaternion.Euler(transition_to.eulerAngles.x,transition_to.eulerAngles.y,transition_to.eulerAngles.z), t);
 		
 		
-		transition_target.transform.localScale = Vector3.Lerp (transition_from.localScale, transition_to.localScale, zeroish_point_e);
+		transition_target.transform.localScale = Vector3.Lerp (transition_from.localScale, transition_to.localScale, t);
 
 		
 	}
