@@ -13,9 +13,9 @@ public class CoffeeController : MonoBehaviour {
 	void Update () {
 
 		if (Input.GetMouseButtonDown(0)){
-			Ray Ray = Camera.main.ScreenPointToRay (Input.mousePosition);
+			Ray ray = Camera.main.ScreenPointToRay (Input.mousePosition);
 			RaycastHit ray_hit;
-			if (Physics.Raycast (Ray, out ray_hit)){
+			if (Physics.Raycast (ray, out ray_hit)){
 				
 		 		if(ray_hit.transform.gameObject.name == "coffee_cup"){
 		 			// Only one cup at a time: brewing starts from normal mode with no caffeine

@@ -11,9 +11,9 @@ public class PhoneController : MonoBehaviour {
 		
 		if (Input.GetMouseButtonDown(0))
 		{
-			Ray Ray = Camera.main.ScreenPointToRay (Input.mousePosition);
+			Ray ray = Camera.main.ScreenPointToRay (Input.mousePosition);
 			RaycastHit ray_hit;
-			if (Physics.Raycast (Ray, out ray_hit))
+			if (Physics.Raycast (ray, out ray_hit))
 			{
 				if(ray_hit.transform.gameObject.name == "phone"){
 					// The phone opens only from normal mode, not while brewing or already open.

@@ -11,9 +11,9 @@ public class WallController : MonoBehaviour {
 	void Update () {
 		if (Input.GetMouseButtonDown(0))
 		{
-			Ray Ray = Camera.main.ScreenPointToRay (Input.mousePosition);
+			Ray ray = Camera.main.ScreenPointToRay (Input.mousePosition);
 			RaycastHit ray_hit;
-			if (Physics.Raycast (Ray, out ray_hit))
+			if (Physics.Raycast (ray, out ray_hit))
 			{
 			 		if(ray_hit.transform.gameObject.name == "wall" || ray_hit.transform.gameObject.name == "table"){
 						// Clicking the wall or table closes the phone, only while it is fully
